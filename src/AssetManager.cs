@@ -338,7 +338,7 @@ public class AssetManager : MonoBehaviour
     {
         // Scans from the theme's first transition map for one whose transitionType is the next
         // theme. If none matches, it logs an error and returns null.
-        for (int i = 0; i < countInTheme[curType - 1]; i++)
+        for (int i = 0; i + indexTransition[curType - 1] < MapList.Length; i++)
         {
             MapNode node = MapList[i + indexTransition[curType-1]].GetComponent<MapNode>();
 
