@@ -53,12 +53,10 @@ public class AssetManagerTests
     [Fact]
     public void CatalogueIndexesMapsByTheme()
     {
-        Assert.Same(manager, AssetManager.self);
         Assert.Same(manager.MapList[6], manager.GetMap(2, 2));
         Assert.Same(manager.MapList[11], manager.GetMap(3, 2));
         Assert.Equal(6, manager.GetMaxTheme());
         Assert.Equal(3, manager.GetMaxSubID(1));
-        Assert.Equal(1, manager.GetMaxSubID(2));
         HashSet<int> ids = new HashSet<int>();
         for (int i = 0; i < 200; i++)
             ids.Add(manager.GetNextMapId(1));

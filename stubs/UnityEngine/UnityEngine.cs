@@ -87,8 +87,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag => gameObject.tag;
 
-        public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
-
         internal Component Clone() => (Component)MemberwiseClone();
     }
 
