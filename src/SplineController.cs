@@ -5,21 +5,17 @@ public class SplineController : MonoBehaviour
 {
     public Transform[] nodes;
 
-    Vector3[] points;
     bool isClosed;
 
     // closed joins the last node back to the first.
     public void Setup(bool closed)
     {
         isClosed = closed;
-        points = new Vector3[nodes.Length];
-        for (int i = 0; i < nodes.Length; i++)
-            points[i] = nodes[i].position;
     }
 
     public Vector3 getPointAtTime(float t)
     {
-        int segments = isClosed ? points.Length : points.Length - 1;
+        int segments = isClosed ? nodes.Length : nodes.Length - 1;
         float f = t / 2f * segments;
         int i = (int)f;
         float u = f - i;
@@ -30,9 +26,9 @@ public class SplineController : MonoBehaviour
 
     Vector3 point(int i)
     {
-        int n = points.Length;
+        int n = nodes.Length;
         if (isClosed)
-            return points[(i % n + n) % n];
-        return points[i < 0 ? 0 : (i >= n ? n - 1 : i)];
+            return nodes[(i % n + n) % n].position;
+        return nodes[i < 0 ? 0 : (i >= n ? n - 1 : i)].position;
     }
 }
