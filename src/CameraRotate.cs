@@ -10,7 +10,7 @@ public class CameraRotate : MonoBehaviour {
     // Update is called once per frame
     void Update() {
         // Spins about its own up axis by 0.1 per second of game time, whatever the frame rate.
-        transform.gameObject.transform.RotateAroundLocal(transform.up, Time.deltaTime * 0.1f);
+        transform.RotateAroundLocal(transform.up, Time.deltaTime * 0.1f);
 
     }
 }
