@@ -137,7 +137,7 @@ public class AssetManager : MonoBehaviour
 
             }
             
-            yield return 1; ;//等这一帧加载完
+            yield return 1; //等这一帧加载完
         }
         yield return 0;
     }
@@ -155,7 +155,7 @@ public class AssetManager : MonoBehaviour
             newObj.SetActiveRecursively(false);
         }
 
-        yield return 1; ;//等这一帧加载完
+        yield return 1; //等这一帧加载完
     }
     public void PutbackCoin(GameObject coin)
     {
